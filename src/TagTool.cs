@@ -156,7 +156,7 @@ namespace TagTool
             string[] notfoundpng = Directory.GetFiles(notFoundpath);
             Random r = new Random();
             int j = r.Next(0, notfoundpng.Length);
-            MainP = new Bitmap(notfoundpng[j]);
+            MainP = new Bitmap(Path.GetFullPath(notfoundpng[j]));
             imgbox.Image = MainP;
             graphic = Graphics.FromImage(imgbox.Image);
             load_defaultconfig();
@@ -371,10 +371,10 @@ namespace TagTool
             String tmpPath = path;
             for (int i = 0; i < n; i++)
             {
-                // Removes the last n backslash-separated segments. For example, n=1 on
+                // Removes the last n segments, cut at '\\' or '/'. For example, n=1 on
                 // C:\a\b\c.jpg gives C:\a\b. A path with fewer separators than n throws, because
-                // LastIndexOf returns -1.
-                int j = tmpPath.LastIndexOf('\\');
+                // LastIndexOfAny returns -1.
+                int j = tmpPath.LastIndexOfAny(new char[] { '\\', '/' });
                 tmpPath = tmpPath.Substring(0, j);
             }
             return tmpPath;
@@ -451,7 +451,7 @@ namespace TagTool
                 try
                 {
                     string path = imageFile[img_cnt];
-                    bm = new Bitmap(path);
+                    bm = new Bitmap(Path.GetFullPath(path));
                     // The ratio between the source size and the 720x480 view. Clicks are made in
                     // view pixels and multiplied by this before display or saving. For example, a
                     // 1440-wide image gives 2.0, so a click at X=100 is stored as 200.
@@ -464,7 +464,7 @@ namespace TagTool
                     string[] notfoundpng = Directory.GetFiles(notFoundpath);
                     Random r = new Random();
                     int j = r.Next(0, notfoundpng.Length);
-                    bm = new Bitmap(notfoundpng[j]);
+                    bm = new Bitmap(Path.GetFullPath(notfoundpng[j]));
                     MessageBox.Show("打开文件失败");
                 }
             }
@@ -763,7 +763,7 @@ namespace TagTool
                 {
                     // Saves the displayed image, which includes the boxes drawn on it by the
                     // timer, at the view size rather than the source size.
-                    imgbox.Image.Save(img_fileFullName, ImageFormat.Jpeg);
+                    imgbox.Image.Save(Path.GetFullPath(img_fileFullName), ImageFormat.Jpeg);
                 }
                 next_frame();
             }
@@ -1930,7 +1930,7 @@ namespace TagTool
             // TagTool
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 12F);
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.ClientSize = new System.Drawing.Size(1007, 527);
             this.Controls.Add(this.saveModelLabel);
             this.Controls.Add(this.next1);
