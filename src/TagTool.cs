@@ -712,6 +712,7 @@ namespace TagTool
                 // Remembers the running ID so a badly formatted label line can roll back any IDs
                 // taken earlier in this save.
                 int cache_ID =ID;
+                bool row_saved = false;
                 for (int i = 0; i < boxNum; i++)
                 {
                     try
@@ -734,6 +735,7 @@ namespace TagTool
                             // apostrophe still form a valid SQL string literal.
                             Query = string.Format("INSERT INTO kc_inform(id,index_img,word,url) VALUES ({0},{1},'{2}','{3}')", ID, img_cnt, label_txt.ToString().Replace("'", "''"), img_fileFullName.ToString().Replace("'", "''"));
                             rows = DB.DataBase.ExecuteSqlite(Query);
+                            row_saved = true;
                         }
 
                         rectData = string.Format("{0},{1},{2},{3},{4},{5},{6},{7},{8}", (int)(p1[i].X * scale_w), (int)(p1[i].Y * scale_h),
@@ -757,9 +759,9 @@ namespace TagTool
                         break;
                     }
                 }
-                // The view image is written only when at least one new ID was recorded, so the url
+                // The view image is written whenever a kc_inform row was written, so the url
                 // stored in kc_inform points to an existing jpg.
-                if (cache_ID != ID)
+                if (row_saved)
                 {
                     // Saves the displayed image, which includes the boxes drawn on it by the
                     // timer, at the view size rather than the source size.
@@ -938,15 +940,7 @@ namespace TagTool
             else if (e.Control && e.KeyCode == Keys.S)
             {
                 //保存文件
-                if (VP_flag == 0)
-                {
-                    save_image_data();
-                }
-                else
-                {
-                    save_frame_data();
-                }
-                
+                save();
             }
             else if (e.Control && e.KeyCode == Keys.Z)
             {
@@ -1181,11 +1175,12 @@ namespace TagTool
             if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
             {
                 String folderPath = folderBrowserDialog.SelectedPath;
-                result_path = folderPath;
-                this.InferTextBox.Text = "源文件路径:" + imagepath + "\r\n" + "\r\n" + "目标文件路径：" + result_path;
                 // The result path from the folder dialog has no trailing backslash, so one is
-                // added here. The default result_path already ends in one.
-                gt_path = result_path + @"\label\";
+                // added here: the default result_path ends in one, and save and export append
+                // "label\" to it.
+                result_path = folderPath + @"\";
+                this.InferTextBox.Text = "源文件路径:" + imagepath + "\r\n" + "\r\n" + "目标文件路径：" + result_path;
+                gt_path = result_path + @"label\";
                 First_Save_Flag = true;
                 create_newFloder(gt_path);
             }
@@ -1345,7 +1340,7 @@ namespace TagTool
 
         private void labeltxt_MouseClick(object sender, MouseEventArgs e)
         {
-            if (labeltxt.BackColor == Color.Orange)
+            if (labeltxt.BackColor != Color.Green)
             {
                 labeltxt.BackColor = Color.Green;
                 // The label takes effect only when the label is clicked (green). Editing the text
