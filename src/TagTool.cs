@@ -451,7 +451,8 @@ namespace TagTool
                 try
                 {
                     string path = imageFile[img_cnt];
-                    bm = new Bitmap(Path.GetFullPath(path));
+                    // Drawn from a 32-bit copy: Mono does not draw a 24-bit image shown at its own size.
+                    bm = new Bitmap(new Bitmap(Path.GetFullPath(path)));
                     // The ratio between the source size and the 720x480 view. Clicks are made in
                     // view pixels and multiplied by this before display or saving. For example, a
                     // 1440-wide image gives 2.0, so a click at X=100 is stored as 200.
@@ -1106,6 +1107,8 @@ namespace TagTool
         {
             img_cnt = 0;
             video_index = 0;
+            // A newly chosen video is opened afresh instead of reading on from the one open before.
+            video_flag = false;
             String exten = Path.GetExtension(FileName);
             // The extension check is case-sensitive. Other spellings, such as .JPG, fall to the
             // last branch, which also treats the folder as images.

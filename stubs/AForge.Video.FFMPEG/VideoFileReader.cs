@@ -1,7 +1,8 @@
 // Stand-in for AForge.Video.FFMPEG, which no package registry here serves. It holds only the
 // VideoFileReader members that TagTool calls and decodes for real by handing on to ffmpeg:
 // ffprobe gives the frame size and the count the video stream declares, and ffmpeg writes raw
-// BGR24 frames to its standard output, each read into a Bitmap.
+// BGRA frames to its standard output, each read into a 32-bit Bitmap (Mono does not draw a
+// 24-bit image shown at its own size).
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -30,13 +31,13 @@ namespace AForge.Video.FFMPEG
             height = int.Parse(info[1]);
             long count;
             FrameCount = info.Length > 2 && long.TryParse(info[2], out count) ? count : 0;
-            decoder = Start("ffmpeg", "-v error -nostdin -i " + path + " -f rawvideo -pix_fmt bgr24 -");
+            decoder = Start("ffmpeg", "-v error -nostdin -i " + path + " -f rawvideo -pix_fmt bgra -");
         }
 
         /// <summary>The next frame, or null past the last one.</summary>
         public Bitmap ReadVideoFrame()
         {
-            int rowBytes = width * 3;
+            int rowBytes = width * 4;
             byte[] frame = new byte[rowBytes * height];
             for (int read = 0, n; read < frame.Length; read += n)
             {
@@ -44,8 +45,8 @@ namespace AForge.Video.FFMPEG
                 if (n <= 0)
                     return null;
             }
-            Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
-            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format24bppRgb);
+            Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format32bppArgb);
+            BitmapData data = bitmap.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
             for (int y = 0; y < height; y++)
             {
                 Marshal.Copy(frame, y * rowBytes, data.Scan0 + y * data.Stride, rowBytes);
