@@ -1496,6 +1496,8 @@ namespace TagTool
             dic_path = gt_path + @"dic_list.txt";
             using (StreamWriter cc = new StreamWriter(dic_path, false, System.Text.Encoding.UTF8))
             {
+                // Lines end in "\r\n" on every system, since the import splits at "\r\n".
+                cc.NewLine = "\r\n";
                 foreach (DataRow dr in dataTable.Rows)
                 {
                     // The export line order is id,word,url,index_img. The import below reads the
