@@ -14,11 +14,29 @@ namespace TagTool.Tests
             return table.Rows.Cast<DataRow>().Select(r => r["id"] + "," + r["index_img"] + "," + r["word"]).ToArray();
         }
 
-        /// <summary>Where 导入's dialog starts: Mono's dialog stalls over a missing folder.</summary>
-        static string Import(Ui ui)
+        /// <summary>Runs 导入 on a file of these lines. The folder its dialog starts in is made first:
+        /// Mono's dialog stalls over a missing one.</summary>
+        static void Import(Ui ui, string lines)
         {
             Directory.CreateDirectory(Path.Combine(ui.Result, "label"));
-            return Path.Combine(ui.Root, "in.txt");
+            string file = Path.Combine(ui.Root, "in.txt");
+            File.WriteAllText(file, lines);
+            ui.ChooseFile(file);
+            ui.Click("导入ToolStripMenuItem");
+        }
+
+        /// <summary>Saves the first frame of a video in database mode with the boxes 0,cat and 1,dog.</summary>
+        internal static void SaveCatAndDog(Ui ui)
+        {
+            ui.Config("###", "1");
+            ui.Start();
+            ui.Call("chose_file", ui.Video(ui.Src, "clip.mp4", 3, "gray"));
+            ui.Click("标注");
+            ui.Drag(100, 100, 300, 250);
+            ui.Drag(400, 100, 500, 200);
+            ui.SetText("wordbox", "0,cat\r\n1,dog\r\n");
+            ui.Pump(200);
+            ui.Click("保存");
         }
 
         [Fact]
@@ -66,14 +84,7 @@ namespace TagTool.Tests
         {
             Ui.Test(ui =>
             {
-                ui.Config("###", "1");
-                ui.Start();
-                ui.Call("chose_file", ui.Video(ui.Src, "clip.mp4", 3, "gray"));
-                ui.Click("标注");
-                ui.Drag(100, 100, 300, 250);
-                ui.Drag(400, 100, 500, 200);
-                ui.SetText("wordbox", "0,cat\r\n1,dog\r\n");
-                ui.Click("保存");
+                SaveCatAndDog(ui);
                 string label = Path.Combine(ui.Result, "label");
                 Assert.Equal(new[] { "200,200,600,200,600,500,200,500,0", "800,200,1000,200,1000,400,800,400,1" },
                              File.ReadAllLines(Path.Combine(label, "label", "clip_0.txt")));
@@ -102,10 +113,7 @@ namespace TagTool.Tests
             Ui.Test(ui =>
             {
                 ui.Start();
-                string file = Import(ui);
-                File.WriteAllText(file, "2,dog,u2,5\r\n1,cat,u1,3\r\n");
-                ui.ChooseFile(file);
-                ui.Click("导入ToolStripMenuItem");
+                Import(ui, "2,dog,u2,5\r\n1,cat,u1,3\r\n");
                 Assert.Equal(new[] { "这将清空先清空数据库，可能造成数据丢失！", "数据导入成功！" }, ui.Messages.Skip(ui.Messages.Count - 2));
                 Assert.Equal(new[] { "1,3,cat", "2,5,dog" }, Rows());
 
@@ -118,8 +126,7 @@ namespace TagTool.Tests
                 ui.Click("导出ToolStripMenuItem1");
                 Assert.Equal("数据库清空完毕", ui.Messages.Last());
                 Assert.Empty(Rows());
-                ui.ChooseFile(export);
-                ui.Click("导入ToolStripMenuItem");
+                Import(ui, File.ReadAllText(export));
                 Assert.Equal(new[] { "1,3,cat", "2,5,dog" }, Rows());
             });
         }
@@ -130,10 +137,7 @@ namespace TagTool.Tests
             Ui.Test(ui =>
             {
                 ui.Start();
-                string file = Import(ui);
-                File.WriteAllText(file, "1,cat,u1,3\r\nx,dog,u2,5\r\n");
-                ui.ChooseFile(file);
-                ui.Click("导入ToolStripMenuItem");
+                Import(ui, "1,cat,u1,3\r\nx,dog,u2,5\r\n");
                 Assert.Equal("数据导入失败！", ui.Messages.Last());
                 Assert.Empty(Rows());
             });
@@ -145,10 +149,7 @@ namespace TagTool.Tests
             Ui.Test(ui =>
             {
                 ui.Start();
-                string file = Import(ui);
-                File.WriteAllText(file, "1,cat,u1,3\r\n");
-                ui.ChooseFile(file);
-                ui.Click("导入ToolStripMenuItem");
+                Import(ui, "1,cat,u1,3\r\n");
                 ui.Replies.Enqueue(DialogResult.Cancel);
                 ui.Click("清空数据库CleanToolStripMenuItem");
                 Assert.Single(Rows());

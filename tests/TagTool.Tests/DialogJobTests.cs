@@ -71,16 +71,7 @@ namespace TagTool.Tests
         {
             Ui.Test(ui =>
             {
-                ui.Config("###", "1");
-                ui.Start();
-                ui.Call("chose_file", ui.Video(ui.Src, "clip.mp4", 2, "gray"));
-                ui.Click("标注");
-                ui.Drag(100, 100, 300, 250);
-                ui.Drag(400, 100, 500, 200);
-                ui.SetText("wordbox", "0,cat\r\n1,dog\r\n");
-                ui.Pump(200);
-                ui.Click("保存");
-
+                DatabaseJobTests.SaveCatAndDog(ui);
                 ui.Click("搜索ToolStripMenuItem");
                 FormSearch search = Application.OpenForms.OfType<FormSearch>().Single();
                 ListView list = (ListView)search.Controls["resultList"];
