@@ -36,7 +36,7 @@ namespace TagTool
             this.helpText.ReadOnly = true;
             this.helpText.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
             this.helpText.Size = new System.Drawing.Size(460, 330);
-            this.helpText.TabIndex = 0;
+            this.helpText.TabIndex = 1;
             this.helpText.Text = "使用说明\r\n\r\n"
                 + "1. 文件→源文件：选择一张图像(.jpg/.png/.jpeg)，处理其所在文件夹的全部图像；选择视频(.mp4/.mkv/.avi)则逐帧处理该文件夹的视频，从所选视频开始。\r\n"
                 + "2. 文件→目标文件：选择结果文件夹，标注保存在其下的label文件夹。\r\n"
@@ -55,7 +55,7 @@ namespace TagTool
             this.确定.Location = new System.Drawing.Point(397, 350);
             this.确定.Name = "确定";
             this.确定.Size = new System.Drawing.Size(75, 23);
-            this.确定.TabIndex = 1;
+            this.确定.TabIndex = 0;
             this.确定.Text = "确定";
             this.确定.UseVisualStyleBackColor = true;
             // 
