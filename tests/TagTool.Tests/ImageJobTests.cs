@@ -167,13 +167,13 @@ namespace TagTool.Tests
                 string[] files = ui.Get<string[]>("imageFile");
                 ui.Click("标注");
                 ui.Drag(100, 100, 300, 250);
-                ui.Click("保存");
+                ui.Key(Keys.Control | Keys.S);
                 Assert.Equal(new[] { "200,200,600,200,600,500,200,500,###" }, File.ReadAllLines(Label(ui, files[0])));
                 Assert.Equal("1", ui.Text("frameIndex"));
                 Assert.Equal("", ui.Text("boxbox"));
 
                 ui.Drag(10, 10, 20, 30);
-                ui.Key(Keys.Control | Keys.S);
+                ui.Click("保存");
                 Assert.Equal(new[] { "20,20,40,20,40,60,20,60,###" }, File.ReadAllLines(Label(ui, files[1])));
                 Assert.DoesNotContain(ui.Messages, m => m.StartsWith("已经存在"));
             });
