@@ -25,8 +25,8 @@ namespace TagTool.Tests
             ui.Click("导入ToolStripMenuItem");
         }
 
-        /// <summary>Saves the first frame of a video in database mode with the boxes 0,cat and 1,dog.</summary>
-        internal static void SaveCatAndDog(Ui ui)
+        /// <summary>Starts in database mode on a video and draws two boxes on its first frame.</summary>
+        static void DrawTwoBoxes(Ui ui)
         {
             ui.Config("###", "1");
             ui.Start();
@@ -34,6 +34,12 @@ namespace TagTool.Tests
             ui.Click("标注");
             ui.Drag(100, 100, 300, 250);
             ui.Drag(400, 100, 500, 200);
+        }
+
+        /// <summary>Saves the first frame of a video in database mode with the boxes 0,cat and 1,dog.</summary>
+        internal static void SaveCatAndDog(Ui ui)
+        {
+            DrawTwoBoxes(ui);
             ui.SetText("wordbox", "0,cat\r\n1,dog\r\n");
             ui.Pump(200);
             ui.Click("保存");
@@ -67,12 +73,7 @@ namespace TagTool.Tests
         {
             Ui.Test(ui =>
             {
-                ui.Config("###", "1");
-                ui.Start();
-                ui.Call("chose_file", ui.Video(ui.Src, "a.mp4", 2, "gray"));
-                ui.Click("标注");
-                ui.Drag(10, 10, 50, 50);
-                ui.Drag(60, 60, 90, 90);
+                DrawTwoBoxes(ui);
                 Assert.Equal("0,###\r\n1,###\r\n", ui.Text("wordbox"));
                 ui.SetText("wordbox", "0,###\r\n7,cat\r\n");
                 Assert.Equal(new[] { 0, 7 }, ui.Get<int[]>("id_pool").Take(2));
