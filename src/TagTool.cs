@@ -484,6 +484,13 @@ namespace TagTool
                     // the decoder only reads forward.
                     if (last_frame_index < img_cnt || img_cnt == 0)
                     {
+                        // Frames skipped by a typed frame number are decoded into the cache too,
+                        // so the frame read last is frame img_cnt.
+                        while (last_frame_index < img_cnt - 1 && (bm = this.video.readVideo()) != null)
+                        {
+                            addImageToVideoFrameQueue(bm);
+                            last_frame_index++;
+                        }
                         last_frame_index = img_cnt;
                         bm = this.video.readVideo();
                         if (bm != null)
@@ -804,7 +811,8 @@ namespace TagTool
                 First_Save_Flag = false;
             }
             // SaveModelFlag comes from the config file as a string. "0" writes text files only,
-            // "1" also writes to the database, and any other value saves nothing.
+            // "1" also writes video frames to the database, and images in that mode, or any other
+            // value, save nothing.
             if (SaveModelFlag == "0")
             {
                 if (VP_flag == 0)
@@ -816,7 +824,7 @@ namespace TagTool
                     save_frame_data();
                 }
             }
-            else if(SaveModelFlag == "1")
+            else if(SaveModelFlag == "1" && VP_flag == 1)
             {
                 save_frame_seq();
             }
@@ -1284,6 +1292,12 @@ namespace TagTool
                 // count to 0.
                 if (clickNum < 4)
                     clickNum++;
+                // Once MAX_BOX_NUM is reached, the last slot is reused from the first click on.
+                if (boxNum >= MAX_BOX_NUM)
+                {
+                    MessageBox.Show("boxNum is larger than MaxLimit");
+                    boxNum = MAX_BOX_NUM - 1;
+                }
                 switch (clickNum)
                 {
                     case 1:
@@ -1305,11 +1319,6 @@ namespace TagTool
                 {
                     clickNum = 0;
 
-                    if (boxNum >= MAX_BOX_NUM)
-                    {
-                        MessageBox.Show("boxNum is larger than MaxLimit");
-                        boxNum = MAX_BOX_NUM - 1;
-                    }
                     sp[boxNum] = new Point() { X = p1[boxNum].X, Y = p1[boxNum].Y };
                     ep[boxNum] = new Point() { X = p3[boxNum].X, Y = p3[boxNum].Y };
                     this.boxbox.Text = this.boxbox.Text
@@ -1367,15 +1376,19 @@ namespace TagTool
         private void timer1_Tick(object sender, EventArgs e)
         {
             // Each tick starts from a fresh 720x480 copy of the frame, so boxes from earlier ticks
-            // do not stay on the image.
+            // do not stay on the image. The copy and graphics of the tick before are released.
+            Image last_image = imgbox.Image;
             Bitmap bitmap = new Bitmap(MainP, IMW,IMH);
             this.imgbox.Image = bitmap;
+            graphic.Dispose();
             graphic = Graphics.FromImage(imgbox.Image);
+            if (last_image != MainP)
+                last_image.Dispose();
             if (ModeFlag == 0)
             {
                 // Runs one past boxNum so the box being dragged, which is not yet counted, can be
-                // drawn live up to the pointer.
-                for (int box_n = 0; box_n < boxNum + 1; box_n++)
+                // drawn live up to the pointer, but not past the arrays once MAX_BOX_NUM are drawn.
+                for (int box_n = 0; box_n < boxNum + 1 && box_n < MAX_BOX_NUM; box_n++)
                 {
                     if (box_n < boxNum)
                     {
@@ -1404,7 +1417,7 @@ namespace TagTool
             }
             else
             {
-                for (int box_n = 0; box_n < boxNum + 1; box_n++)
+                for (int box_n = 0; box_n < boxNum + 1 && box_n < MAX_BOX_NUM; box_n++)
                 {
                     // Four-point mode draws the partial outline up to the first point still at the
                     // 1000 sentinel, with a rubber-band line to the pointer.

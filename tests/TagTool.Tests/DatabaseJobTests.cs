@@ -1,4 +1,5 @@
 using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -105,6 +106,10 @@ namespace TagTool.Tests
                 ui.Click("保存");
                 Assert.Equal("第0行label数据格式有问题：fish\r\n请修改正确再次保存！", ui.Messages.Last());
                 Assert.Equal(new[] { "0,0,cat", "1,1,bird" }, Rows());
+
+                ui.Call("chose_file", ui.Image(Path.Combine(ui.Root, "img"), "a.png", Color.Gray));
+                ui.Click("保存");
+                Assert.Equal("该模式待开发，请转到设置，选择合适模式！", ui.Messages.Last());
             });
         }
 

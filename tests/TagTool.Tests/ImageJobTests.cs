@@ -98,6 +98,17 @@ namespace TagTool.Tests
                 Assert.Equal(Green.ToArgb(), shown.GetPixel(100, 175).ToArgb());
                 Assert.Equal(Green.ToArgb(), shown.GetPixel(500, 110).ToArgb());
                 Assert.Equal(Color.Gray.ToArgb(), shown.GetPixel(200, 175).ToArgb());
+                ui.Pump(100);
+                Assert.Throws<ArgumentException>(() => shown.Width);
+
+                for (int i = 2; i < 30; i++) ui.Clicks(10, 10, 20, 10, 20, 20, 10, 20);
+                ui.Call("timer1_Tick", null, EventArgs.Empty);
+                ui.Click("模式选择");
+                ui.Call("timer1_Tick", null, EventArgs.Empty);
+                ui.Click("模式选择");
+                ui.Clicks(30, 30);
+                Assert.Equal("boxNum is larger than MaxLimit", ui.Messages.Last());
+                Assert.Equal(29, ui.Get<int>("boxNum"));
             });
         }
 

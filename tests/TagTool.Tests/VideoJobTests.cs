@@ -36,7 +36,7 @@ namespace TagTool.Tests
             Ui.Test(ui =>
             {
                 ui.Start();
-                ui.Call("chose_file", ui.Video(ui.Src, "a.mp4", 6, "gray"));
+                ui.Call("chose_file", ui.Video(ui.Src, "a.mp4", 10, "gray"));
                 Bitmap[] frames = new Bitmap[4];
                 frames[0] = ui.Get<Bitmap>("MainP");
                 ui.Click("next1");
@@ -57,7 +57,13 @@ namespace TagTool.Tests
                 Assert.Same(frames[3], ui.Get<Bitmap>("MainP"));
                 ui.Key(Keys.Down);
                 Assert.Equal("4", ui.Text("frameIndex"));
-                Assert.DoesNotContain(ui.Get<Bitmap>("MainP"), frames);
+                Bitmap fourth = ui.Get<Bitmap>("MainP");
+                Assert.DoesNotContain(fourth, frames);
+                ui.SetText("frameIndex", "8");
+                ui.Key(Keys.Return, "frameIndex");
+                ui.SetText("frameIndex", "4");
+                ui.Key(Keys.Return, "frameIndex");
+                Assert.Same(fourth, ui.Get<Bitmap>("MainP"));
             });
         }
 
