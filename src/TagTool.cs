@@ -117,7 +117,7 @@ namespace TagTool
         private System.Windows.Forms.Button 标注;
         private System.Windows.Forms.Button 保存;
         private System.Windows.Forms.RichTextBox InferTextBox;
-        private System.Windows.Forms.Button openfile;
+        private System.Windows.Forms.Button 撤销;
         private System.Windows.Forms.Timer timer1;
         private System.Windows.Forms.Label poslabel;
         private System.Windows.Forms.ToolStripMenuItem 帮助HToolStripMenuItem;
@@ -957,7 +957,7 @@ namespace TagTool
             }
         }
 
-        private void openfile_Click(object sender, EventArgs e)
+        private void 撤销_Click(object sender, EventArgs e)
         {
             cancelLastStep(); 
         }
@@ -1642,7 +1642,7 @@ namespace TagTool
             this.标注 = new System.Windows.Forms.Button();
             this.保存 = new System.Windows.Forms.Button();
             this.InferTextBox = new System.Windows.Forms.RichTextBox();
-            this.openfile = new System.Windows.Forms.Button();
+            this.撤销 = new System.Windows.Forms.Button();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.poslabel = new System.Windows.Forms.Label();
             this.NextBtnFalg = new System.Windows.Forms.Button();
@@ -1843,15 +1843,15 @@ namespace TagTool
             this.InferTextBox.TabIndex = 11;
             this.InferTextBox.Text = "";
             // 
-            // openfile
+            // 撤销
             // 
-            this.openfile.Location = new System.Drawing.Point(749, 334);
-            this.openfile.Name = "openfile";
-            this.openfile.Size = new System.Drawing.Size(61, 23);
-            this.openfile.TabIndex = 12;
-            this.openfile.Text = "撤销";
-            this.openfile.UseVisualStyleBackColor = true;
-            this.openfile.Click += new System.EventHandler(this.openfile_Click);
+            this.撤销.Location = new System.Drawing.Point(749, 334);
+            this.撤销.Name = "撤销";
+            this.撤销.Size = new System.Drawing.Size(61, 23);
+            this.撤销.TabIndex = 12;
+            this.撤销.Text = "撤销";
+            this.撤销.UseVisualStyleBackColor = true;
+            this.撤销.Click += new System.EventHandler(this.撤销_Click);
             // 
             // timer1
             // 
@@ -1953,7 +1953,7 @@ namespace TagTool
             this.Controls.Add(this.LabelBox);
             this.Controls.Add(this.NextBtnFalg);
             this.Controls.Add(this.poslabel);
-            this.Controls.Add(this.openfile);
+            this.Controls.Add(this.撤销);
             this.Controls.Add(this.InferTextBox);
             this.Controls.Add(this.保存);
             this.Controls.Add(this.标注);

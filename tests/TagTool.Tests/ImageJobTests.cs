@@ -122,7 +122,7 @@ namespace TagTool.Tests
                 ui.Click("标注");
                 ui.Drag(10, 10, 50, 50);
                 ui.Drag(60, 60, 90, 90);
-                ui.Click("openfile");
+                ui.Click("撤销");
                 Assert.Equal("(20,20)(100,100)\r\n", ui.Text("boxbox"));
                 ui.Key(Keys.Control | Keys.Z);
                 Assert.Equal("", ui.Text("boxbox"));
@@ -135,7 +135,7 @@ namespace TagTool.Tests
                 Assert.Equal(1000, ui.Get<Point[]>("p2")[0].X);
                 ui.Clicks(100, 10, 100, 100, 10, 100);
                 Assert.Equal(1, ui.Get<int>("boxNum"));
-                ui.Click("openfile");
+                ui.Click("撤销");
                 Assert.Equal(0, ui.Get<int>("boxNum"));
                 Assert.Equal(3, ui.Get<int>("clickNum"));
                 Assert.Equal(1000, ui.Get<Point[]>("p4")[0].X);
