@@ -121,7 +121,7 @@ namespace TagTool
         private System.Windows.Forms.Timer timer1;
         private System.Windows.Forms.Label poslabel;
         private System.Windows.Forms.ToolStripMenuItem 帮助HToolStripMenuItem;
-        private System.Windows.Forms.Button NextBtnFalg;
+        private System.Windows.Forms.Button NextBtnFlag;
         private System.Windows.Forms.TextBox LabelBox;
         private System.Windows.Forms.Label labeltxt;
         private System.Windows.Forms.TextBox frameIndex;
@@ -1096,18 +1096,18 @@ namespace TagTool
 
         private void NextBtnFlag_Click(object sender, EventArgs e)
         {
-            if (NextBtnFalg.Text == "同上")
+            if (NextBtnFlag.Text == "同上")
             {
                 last_flag = 1;
-                NextBtnFalg.Text = "取消";
-                NextBtnFalg.BackColor = Color.Red;
+                NextBtnFlag.Text = "取消";
+                NextBtnFlag.BackColor = Color.Red;
                 load_last_data();
             }
             else
             {
                 last_flag = 0;
-                NextBtnFalg.Text = "同上";
-                NextBtnFalg.BackColor = Color.Transparent;
+                NextBtnFlag.Text = "同上";
+                NextBtnFlag.BackColor = Color.Transparent;
             }
         }
 
@@ -1645,7 +1645,7 @@ namespace TagTool
             this.撤销 = new System.Windows.Forms.Button();
             this.timer1 = new System.Windows.Forms.Timer(this.components);
             this.poslabel = new System.Windows.Forms.Label();
-            this.NextBtnFalg = new System.Windows.Forms.Button();
+            this.NextBtnFlag = new System.Windows.Forms.Button();
             this.LabelBox = new System.Windows.Forms.TextBox();
             this.labeltxt = new System.Windows.Forms.Label();
             this.frameIndex = new System.Windows.Forms.TextBox();
@@ -1869,16 +1869,16 @@ namespace TagTool
             this.poslabel.TabIndex = 14;
             this.poslabel.Text = "(0,0)";
             // 
-            // NextBtnFalg
+            // NextBtnFlag
             // 
-            this.NextBtnFalg.BackColor = System.Drawing.Color.Transparent;
-            this.NextBtnFalg.Location = new System.Drawing.Point(914, 334);
-            this.NextBtnFalg.Name = "NextBtnFalg";
-            this.NextBtnFalg.Size = new System.Drawing.Size(58, 23);
-            this.NextBtnFalg.TabIndex = 15;
-            this.NextBtnFalg.Text = "同上";
-            this.NextBtnFalg.UseVisualStyleBackColor = false;
-            this.NextBtnFalg.Click += new System.EventHandler(this.NextBtnFlag_Click);
+            this.NextBtnFlag.BackColor = System.Drawing.Color.Transparent;
+            this.NextBtnFlag.Location = new System.Drawing.Point(914, 334);
+            this.NextBtnFlag.Name = "NextBtnFlag";
+            this.NextBtnFlag.Size = new System.Drawing.Size(58, 23);
+            this.NextBtnFlag.TabIndex = 15;
+            this.NextBtnFlag.Text = "同上";
+            this.NextBtnFlag.UseVisualStyleBackColor = false;
+            this.NextBtnFlag.Click += new System.EventHandler(this.NextBtnFlag_Click);
             // 
             // LabelBox
             // 
@@ -1951,7 +1951,7 @@ namespace TagTool
             this.Controls.Add(this.frameIndex);
             this.Controls.Add(this.labeltxt);
             this.Controls.Add(this.LabelBox);
-            this.Controls.Add(this.NextBtnFalg);
+            this.Controls.Add(this.NextBtnFlag);
             this.Controls.Add(this.poslabel);
             this.Controls.Add(this.撤销);
             this.Controls.Add(this.InferTextBox);

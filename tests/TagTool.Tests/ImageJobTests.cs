@@ -227,16 +227,16 @@ namespace TagTool.Tests
                 ui.Click("标注");
                 ui.Drag(100, 100, 300, 250);
                 ui.Click("保存");
-                ui.Click("NextBtnFalg");
-                Assert.Equal("取消", ui.Text("NextBtnFalg"));
+                ui.Click("NextBtnFlag");
+                Assert.Equal("取消", ui.Text("NextBtnFlag"));
                 ui.Click("保存");
                 ui.Click("保存");
                 ui.Click("保存");
                 foreach (string file in files)
                     Assert.Equal(new[] { "200,200,600,200,600,500,200,500,###" }, File.ReadAllLines(Label(ui, file)));
                 Assert.Equal("2", ui.Text("frameIndex"));
-                ui.Click("NextBtnFalg");
-                Assert.Equal("同上", ui.Text("NextBtnFalg"));
+                ui.Click("NextBtnFlag");
+                Assert.Equal("同上", ui.Text("NextBtnFlag"));
                 Assert.Equal(0, ui.Get<int>("last_flag"));
             });
         }

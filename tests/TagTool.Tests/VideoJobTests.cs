@@ -78,7 +78,7 @@ namespace TagTool.Tests
                 ui.Drag(100, 100, 300, 250);
                 ui.Click("保存");
                 Assert.Equal("1", ui.Text("frameIndex"));
-                ui.Click("NextBtnFalg");
+                ui.Click("NextBtnFlag");
                 ui.Click("保存");
                 foreach (string name in new[] { "clip_0.txt", "clip_1.txt" })
                     Assert.Equal(new[] { "200,200,600,200,600,500,200,500,###" }, File.ReadAllLines(Path.Combine(ui.Result, "label", name)));
