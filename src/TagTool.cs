@@ -261,8 +261,6 @@ namespace TagTool
                 if (!File.Exists(@".\config\"))
                 {
                     MessageBox.Show("初始化config文件");
-                    String path1 = Directory.GetCurrentDirectory();
-                    path1 = BackFile(1, path1);
                     Directory.CreateDirectory(@".\config\");
                     StreamWriter sw = new StreamWriter(path, false, Encoding.UTF8);
                     sw.WriteLine("srcPath:" + Path.GetFullPath(imagepath));
@@ -271,7 +269,6 @@ namespace TagTool
                     sw.WriteLine("SaveModelFlag:" + this.SaveModelFlag);
                     sw.WriteLine("UserName:" + Environment.UserName);
                     sw.Flush();
-                    sw.Close();
                     sw.Close();
                     MessageBox.Show("初始化完成!");
                 }
@@ -715,7 +712,7 @@ namespace TagTool
                 last_frame_word = wordbox.Text;
                 last_boxNum = boxNum;
 
-                string img_fileFullName = mid_img + Path.GetFileNameWithoutExtension(videoFile[video_index]) + "_" + img_cnt + ".jpg"; ;
+                string img_fileFullName = mid_img + Path.GetFileNameWithoutExtension(videoFile[video_index]) + "_" + img_cnt + ".jpg";
                 String rectData;
                 // Remembers the running ID so a badly formatted label line can roll back any IDs
                 // taken earlier in this save.
@@ -738,11 +735,11 @@ namespace TagTool
                         {
                             ID = Convert.ToInt32(ID_flag);
                             String Query = "DELETE FROM kc_inform WHERE id =" + ID;
-                            int rows = DB.DataBase.ExecuteSqlite(Query);
+                            DB.DataBase.ExecuteSqlite(Query);
                             // Single quotes are doubled so label text and paths containing an
                             // apostrophe still form a valid SQL string literal.
-                            Query = string.Format("INSERT INTO kc_inform(id,index_img,word,url) VALUES ({0},{1},'{2}','{3}')", ID, img_cnt, label_txt.ToString().Replace("'", "''"), img_fileFullName.ToString().Replace("'", "''"));
-                            rows = DB.DataBase.ExecuteSqlite(Query);
+                            Query = string.Format("INSERT INTO kc_inform(id,index_img,word,url) VALUES ({0},{1},'{2}','{3}')", ID, img_cnt, label_txt.Replace("'", "''"), img_fileFullName.Replace("'", "''"));
+                            DB.DataBase.ExecuteSqlite(Query);
                             row_saved = true;
                         }
 
@@ -967,8 +964,8 @@ namespace TagTool
             bool init_flag = false;
             // Both text boxes end with "\r\n". The first cut removes that trailing break, and the
             // second cut (below) removes the last entry.
-            string wordbox_cache = @CutLastFilter(1, wordbox.Text, "\r\n");
-            string boxbox_cache = @CutLastFilter(1, boxbox.Text, "\r\n");
+            string wordbox_cache = CutLastFilter(1, wordbox.Text, "\r\n");
+            string boxbox_cache = CutLastFilter(1, boxbox.Text, "\r\n");
             if (ModeFlag == 0)
             {
                 switch (StartFlag) 
@@ -1164,7 +1161,7 @@ namespace TagTool
             OpenFileDialog ofd = new OpenFileDialog();
             fullpath = Directory.GetCurrentDirectory();
             fullpath = BackFile(1, fullpath);//获得上一级目录路径
-            ofd.InitialDirectory = @fullpath;//视频所在目录
+            ofd.InitialDirectory = fullpath;//视频所在目录
             ofd.Filter = "图像文件(*.JPG)|*.JPG;*.JPEG;*.PNG|" + "视频(*.mp4)|*.mp4;*.mkv;*.avi" + "|所有文件(*.*)|*.*";
             if (ofd.ShowDialog(this) == DialogResult.OK)
             {
@@ -1524,7 +1521,7 @@ namespace TagTool
             if (dr2 == DialogResult.OK)
             {
                 Query = "delete from kc_inform";
-                int rows = DB.DataBase.ExecuteSqlite(Query);
+                DB.DataBase.ExecuteSqlite(Query);
                 MessageBox.Show("数据库清空完毕");
             }
             else {
@@ -1539,7 +1536,7 @@ namespace TagTool
             String path_file = "";
             OpenFileDialog ofd = new OpenFileDialog();
             fullpath = System.IO.Path.GetFullPath(gt_path);
-            ofd.InitialDirectory = @fullpath;//视频所在目录
+            ofd.InitialDirectory = fullpath;//视频所在目录
             ofd.Filter = "数据文件(*.txt)|*.txt" + "|所有文件(*.*)|*.*";
             if (ofd.ShowDialog(this) == DialogResult.OK)
             {
@@ -1551,7 +1548,7 @@ namespace TagTool
             if (dr3 == DialogResult.OK)
             {   
                 String Query = "delete from kc_inform";
-                int rows = DB.DataBase.ExecuteSqlite(Query);
+                DB.DataBase.ExecuteSqlite(Query);
 
                 try
                 {
@@ -1567,8 +1564,8 @@ namespace TagTool
                         String[] label_info = Regex.Split(rects[i], ",");
                         if (label_info.Length == 4)
                         {
-                            Query = string.Format("INSERT INTO kc_inform(id,index_img,word,url) VALUES ({0},{1},'{2}','{3}')", Convert.ToInt32(label_info[0]), Convert.ToInt32(label_info[3]), label_info[1].ToString().Replace("'", "''"), label_info[2].ToString().Replace("'", "''"));
-                            rows = DB.DataBase.ExecuteSqlite(Query);
+                            Query = string.Format("INSERT INTO kc_inform(id,index_img,word,url) VALUES ({0},{1},'{2}','{3}')", Convert.ToInt32(label_info[0]), Convert.ToInt32(label_info[3]), label_info[1].Replace("'", "''"), label_info[2].Replace("'", "''"));
+                            DB.DataBase.ExecuteSqlite(Query);
                         }
                     }
                     MessageBox.Show("数据导入成功！");
@@ -1578,7 +1575,7 @@ namespace TagTool
                     // On any parse or insert error, the partial import is removed so the table is
                     // left empty rather than half-filled.
                     Query = "delete from kc_inform";
-                    rows = DB.DataBase.ExecuteSqlite(Query);
+                    DB.DataBase.ExecuteSqlite(Query);
                     MessageBox.Show("数据导入失败！");
                 }
                 
@@ -1601,7 +1598,7 @@ namespace TagTool
             if (dr == DialogResult.OK)
             {
                 string Query = "delete from kc_inform";
-                int rows = DB.DataBase.ExecuteSqlite(Query);
+                DB.DataBase.ExecuteSqlite(Query);
                 MessageBox.Show("数据库清空完毕");
             }
             else
