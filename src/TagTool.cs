@@ -407,19 +407,14 @@ namespace TagTool
         /// <param name="end"></param>
         public void drawRectangle(Graphics g, Pen c, Point start, Point end)
         {
-            Point lt = new Point(0, 0);
-            Point lb = new Point(0, 0);
-            Point rb = new Point(0, 0);
-            Point rt = new Point(0, 0);
-
-            lt = start;
-            lb.X = end.X; lb.Y = start.Y;
-            rb = end;
-            rt.X = start.X; rt.Y = end.Y;
-            g.DrawLine(c, lt, lb);
-            g.DrawLine(c, lb, rb);
-            g.DrawLine(c, rb, rt);
-            g.DrawLine(c, rt, lt);
+            Point lt = start;
+            Point rt = new Point(end.X, start.Y);
+            Point rb = end;
+            Point lb = new Point(start.X, end.Y);
+            g.DrawLine(c, lt, rt);
+            g.DrawLine(c, rt, rb);
+            g.DrawLine(c, rb, lb);
+            g.DrawLine(c, lb, lt);
         }
 
 
